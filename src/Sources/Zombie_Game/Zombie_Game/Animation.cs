@@ -88,7 +88,7 @@ namespace Zombie
             List<Texture2D> frames = new List<Texture2D>();
             try
             {
-                while (i < 15 && File.Exists(Path.Combine(Program.game.Content.RootDirectory, kansio + "\\" + i + ".xnb")))
+                while (i < 15 && File.Exists(Path.Combine(Program.game.Content.RootDirectory, kansio.Replace('\\', '/') + "/" + i + ".xnb")))
                 {
                     Texture2D tex = Program.game.Content.Load<Texture2D>(kansio + "\\" + i);
                     Routines.fixTexture(tex);

@@ -85,7 +85,7 @@ namespace Zombie.Instances
         {
             List<String> returnValue = new List<string>();
 
-            DirectoryInfo dinfo = new DirectoryInfo(Path.Combine(StorageContainer.TitleLocation, "Content\\saves"));   
+            DirectoryInfo dinfo = new DirectoryInfo(Path.Combine(StorageContainer.TitleLocation, "Content/saves"));   
             FileInfo[] files = dinfo.GetFiles("*.sav");
             foreach (FileInfo file in files)
             {
@@ -109,11 +109,11 @@ namespace Zombie.Instances
         {
             List<String> returnValue = new List<string>();
 
-            DirectoryInfo dinfo = new DirectoryInfo(Path.Combine(StorageContainer.TitleLocation, "Content\\campaigns"));
+            DirectoryInfo dinfo = new DirectoryInfo(Path.Combine(StorageContainer.TitleLocation, "Content/campaigns"));
             DirectoryInfo[] dirs = dinfo.GetDirectories();
             foreach (DirectoryInfo dir in dirs)
             {
-                returnValue.Add(dir.ToString());
+                returnValue.Add(dir.Name);
             }
 
             return returnValue.ToArray();

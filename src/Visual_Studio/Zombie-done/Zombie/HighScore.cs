@@ -32,12 +32,12 @@ namespace Zombie
         {
             try
             {
-                DirectoryInfo d = new DirectoryInfo("Content\\saves");
+                DirectoryInfo d = new DirectoryInfo("Content/saves");
                 if (!d.Exists)
                 {
                     d.Create();
                 }
-                    StreamWriter output = new StreamWriter("Content\\saves\\highscore.hs");
+                    StreamWriter output = new StreamWriter("Content/saves/highscore.hs");
                     foreach (ScorePosition p in scoret)
                     {
                         output.WriteLine(p.name);

@@ -2,7 +2,6 @@ using Zombie.map;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using System.Windows.Forms;
 using Zombie.Instances;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Input;

@@ -23,12 +23,12 @@ namespace Zombie.Instances
         {
             List<string> allmaps = new List<string>();
 
-            DirectoryInfo d = new DirectoryInfo(Path.Combine(StorageContainer.TitleLocation, @"Content\campaigns\survival"));
+            DirectoryInfo d = new DirectoryInfo(Path.Combine(StorageContainer.TitleLocation, "Content/campaigns/survival"));
 
             FileInfo[] maps = d.GetFiles("*.lvl", SearchOption.TopDirectoryOnly);
             foreach (FileInfo map in maps)
             {
-                allmaps.Add(map.ToString());
+                allmaps.Add(map.Name);
             }
 
             return allmaps.ToArray();
