@@ -145,6 +145,7 @@ namespace Zombie
             worldMatrix = Matrix.Identity;
 
             Runtime.runInstance(new Instances.MainMenu());
+            Runtime.runInstance(new Instances.Splash());
         } //load content
 
         protected override void UnloadContent()

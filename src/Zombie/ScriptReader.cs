@@ -891,7 +891,6 @@ namespace Zombie
             }
 
             //colons separate variables
-            palautus += "|";
 
             //pipes separate commands from each other and
             //from variables. maybe bad.

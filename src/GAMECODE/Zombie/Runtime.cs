@@ -193,6 +193,7 @@ namespace Zombie
 	    static public void Initialize()
 	    {
 		    clock = new Clock();
+		    survival = false;
 
 		    cam = new Camera();
 		    cam.positionOnScreen = new Vector2(screenWidth / 2, screenHeight - 100);

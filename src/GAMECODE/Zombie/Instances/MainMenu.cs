@@ -137,6 +137,11 @@ namespace Zombie.Instances
             select_event();
         }
 
+        public override void BPressed()
+        {
+            Runtime.runInstance(new CampaignSelector());
+        }
+
         void Draw()
         {
 	        device.Clear(Color.White);

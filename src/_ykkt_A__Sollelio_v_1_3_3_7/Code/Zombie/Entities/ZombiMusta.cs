@@ -1,0 +1,13 @@
+using Microsoft.Xna.Framework;
+
+namespace Zombie
+{
+    class ZombiMusta : PerusZombi
+    {
+
+        public ZombiMusta()
+            : base(Loaded.ZombiMusta)
+        { }
+
+    }
+}
