@@ -61,6 +61,8 @@ namespace Zombie
 
         public void activate()
         {
+            if (lauennut && kertakaikkiaan)
+                return;
             lauennut = true;
             if (stash != null)
                 Runtime.runInstance(new Instances.TradeScreen(stash.inventaario, false));

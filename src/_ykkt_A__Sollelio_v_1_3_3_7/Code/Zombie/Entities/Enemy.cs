@@ -71,16 +71,11 @@ namespace Zombie
         }
 
         /// <summary>
-        /// One step forward, not into the target's body.
+        /// One step forward, not into walls.
         /// </summary>
         public void Hunt()
         {
-            Vector2 askel = MathRoutines.getComponentsByRotation(rotation) * speed * (float)Runtime.elapsedTime;
-            double nyt = MathRoutines.getDistance(position, attackTarget.position);
-            double sitten = MathRoutines.getDistance(position + askel, attackTarget.position);
-            if (sitten < cBoxCenter.X + attackTarget.cBoxCenter.X && sitten < nyt)
-                return;
-            Move(askel);
+            Move(MathRoutines.getComponentsByRotation(rotation) * speed * (float)Runtime.elapsedTime);
         }
 
         /// <summary>
