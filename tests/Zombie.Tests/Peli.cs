@@ -49,6 +49,17 @@ namespace Zombie.Tests
             return this;
         }
 
+        /// <summary>Presses Down until the screen shows the line ">" + nimi (the lists of the menus).</summary>
+        public Peli Valitse(string nimi)
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                askeleet.Enqueue(new Func<string>(() => Naytolla.Contains(">" + nimi) ? "" : "Down"));
+                askeleet.Enqueue("");
+            }
+            return this;
+        }
+
         public Peli Tee(Action teko)
         {
             askeleet.Enqueue(teko);
@@ -106,6 +117,8 @@ namespace Zombie.Tests
                 object askel = askeleet.Dequeue();
                 if (askel is string)
                     return (string)askel;
+                if (askel is Func<string>)
+                    return ((Func<string>)askel)();
                 ((Action)askel)();
             }
             return null;

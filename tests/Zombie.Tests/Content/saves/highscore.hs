@@ -1,0 +1,2 @@
+Survivor @ kyla.lvl
+100
