@@ -81,7 +81,11 @@ namespace Zombie.Tests
         public void AOneShotTriggerRunsOnceAndAPromptingOneWaitsForTheKey()
         {
             Peli peli = new Peli().Kampanja("testi").Tee(() => Runtime.userVariables["@kerrat"] = 0);
-            peli.Pida("A", 30).Odota(60).Tee(() => Assert.Equal(1, Runtime.userVariables["@kerrat"]));
+            peli.Pida("A", 30).Odota(60).Tee(() =>
+            {
+                Assert.Equal(1, Runtime.userVariables["@kerrat"]);
+                Assert.Equal(2, Runtime.trigut.Count); // the stash's and the prompting one stay
+            });
             peli.Pida("D", 30).Pida("W", 25).Odota(20).Tee(() =>
             {
                 Assert.Contains("Press me (E)", peli.Naytolla);
