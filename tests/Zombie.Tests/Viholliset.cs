@@ -39,6 +39,29 @@ namespace Zombie.Tests
         }
 
         [Fact]
+        public void EveryTypeOfTheEnemyTableSpawnsWalksAndDiesIntoACorpse()
+        {
+            string[] tyypit = { "ZombiValkoinen", "ZombiPunainen", "ZombiRuskea", "ZombiMusta", "ZombiPuolikasValkoinen",
+                "ZombiPuolikasMusta", "Kommando", "Handman", "Boner" };
+            Peli peli = new Peli().Kampanja("testi").Tee(() =>
+            {
+                foreach (string tyyppi in tyypit)
+                    Tuo(tyyppi, "kaukana");
+            }).Odota(30).Tee(() =>
+            {
+                Assert.Equal(tyypit, Runtime.zombies.ConvertAll(z => ItemFactory.EnemyToString(z)));
+                Assert.All(Runtime.zombies, z => Assert.NotEqual(Runtime.kartta.getInsertionPoint("kaukana"), z.position));
+                foreach (Enemy z in Runtime.zombies)
+                    z.addDamage(10000);
+            }).Odota(30).Tee(() =>
+            {
+                Assert.Empty(Runtime.zombies);
+                Assert.Equal(tyypit.Length, Runtime.ruumiit.Count);
+            });
+            peli.Aja();
+        }
+
+        [Fact]
         public void ShotDeadAZombieGivesItsWorthLeavesACorpseAndLeavesTheGrid()
         {
             Enemy zombi = null;

@@ -338,7 +338,6 @@ namespace Zombie
                 rivit.Add("muuttuja|" + muuttuja.Key + "|" + muuttuja.Value.ToString(CultureInfo.InvariantCulture));
             }
             File.WriteAllLines(Path.Combine(StorageContainer.TitleLocation, "Content/saves/" + name + ".sav"), rivit.ToArray());
-            Runtime.print("Game saved.");
         }
 
         /// <summary>

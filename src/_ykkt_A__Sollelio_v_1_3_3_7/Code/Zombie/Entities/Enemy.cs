@@ -58,16 +58,12 @@ namespace Zombie
         }
 
         /// <summary>
-        /// Moves the enemy, but not into walls: slides along the wall if only one direction is blocked.
+        /// Moves the enemy, but not into walls.
         /// </summary>
         public override void Move(Vector2 moveVec)
         {
             if (Routines.PointIsPenetrable(position + moveVec))
                 setPos(position + moveVec);
-            else if (Routines.PointIsPenetrable(position + new Vector2(moveVec.X, 0)))
-                setPos(position + new Vector2(moveVec.X, 0));
-            else if (Routines.PointIsPenetrable(position + new Vector2(0, moveVec.Y)))
-                setPos(position + new Vector2(0, moveVec.Y));
         }
 
         /// <summary>
