@@ -79,11 +79,6 @@ namespace Zombie
         /// </summary>
         public void Hunt(int seconds)
         {
-            startHunt(seconds);
-        }
-
-        private void startHunt(double seconds)
-        {
             if (!(brain is Brain.Hunt))
             {
                 brain = new Brain.Hunt(this);
@@ -155,7 +150,7 @@ namespace Zombie
         public void CheckView()
         {
             if (Routines.clearSight(position, attackTarget.position))
-                startHunt(5);
+                Hunt(5);
         }
 
         public void hearNoise(Vector2 source, double loudness)
@@ -169,7 +164,7 @@ namespace Zombie
 
         public virtual void isShotTowards()
         {
-            startHunt(5);
+            Hunt(5);
         }
 
         public virtual void updateAnimation()
