@@ -97,8 +97,6 @@ namespace Microsoft.Xna.Framework
 
     public static class MathHelper
     {
-        public const float Pi = (float)Math.PI;
-        public const float TwoPi = (float)(Math.PI * 2);
         public const float PiOver2 = (float)(Math.PI / 2);
 
         public static float ToRadians(float degrees) { return (float)(degrees * Math.PI / 180); }
@@ -120,12 +118,9 @@ namespace Microsoft.Xna.Framework
         public Rectangle(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
 
         public int Left { get { return X; } }
-        public int Right { get { return X + Width; } }
         public int Top { get { return Y; } }
         public int Bottom { get { return Y + Height; } }
         public Point Center { get { return new Point(X + Width / 2, Y + Height / 2); } }
-
-        public bool Contains(int x, int y) { return X <= x && x < X + Width && Y <= y && y < Y + Height; }
     }
 
     public struct Vector2
@@ -137,7 +132,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 Zero { get { return new Vector2(); } }
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y); }
-        public float LengthSquared() { return X * X + Y * Y; }
         public void Normalize() { this = Normalize(this); }
         public static Vector2 Normalize(Vector2 value) { return value / value.Length(); }
         public static float Distance(Vector2 value1, Vector2 value2) { return (value1 - value2).Length(); }
@@ -147,7 +141,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.X, -a.Y); }
         public static Vector2 operator *(Vector2 a, float s) { return new Vector2(a.X * s, a.Y * s); }
-        public static Vector2 operator *(float s, Vector2 a) { return new Vector2(a.X * s, a.Y * s); }
         public static Vector2 operator /(Vector2 a, float s) { return new Vector2(a.X / s, a.Y / s); }
         public static bool operator ==(Vector2 a, Vector2 b) { return a.X == b.X && a.Y == b.Y; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -172,13 +165,7 @@ namespace Microsoft.Xna.Framework
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
-        public static Vector3 operator *(Vector3 a, float s) { return new Vector3(a.X * s, a.Y * s, a.Z * s); }
         public static Vector3 operator /(Vector3 a, float s) { return new Vector3(a.X / s, a.Y / s, a.Z / s); }
-        public static bool operator ==(Vector3 a, Vector3 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z; }
-        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-
-        public override bool Equals(object obj) { return obj is Vector3 && this == (Vector3)obj; }
-        public override int GetHashCode() { return X.GetHashCode() + Y.GetHashCode() + Z.GetHashCode(); }
     }
 
     public struct Vector4

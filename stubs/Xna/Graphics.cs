@@ -225,7 +225,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal Texture2D(GraphicsDevice graphicsDevice, int width, int height)
         {
-            GraphicsDevice = graphicsDevice;
             Width = width;
             Height = height;
             pixels = new Color[width * height];
@@ -233,7 +232,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public Texture2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, TextureUsage usage, SurfaceFormat format) : this(graphicsDevice, width, height) { }
 
-        public GraphicsDevice GraphicsDevice { get; private set; }
         public int Width { get; private set; }
         public int Height { get; private set; }
 
@@ -361,8 +359,6 @@ namespace Microsoft.Xna.Framework.Graphics
                 throw new ArgumentNullException("graphicsDevice");
             device = graphicsDevice;
         }
-
-        public void Begin() { Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState); }
 
         public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode)
         {

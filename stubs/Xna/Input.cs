@@ -15,7 +15,7 @@ namespace Microsoft.Xna.Framework.Input
     [Flags]
     public enum Buttons
     {
-        Back = 32, LeftShoulder = 256, RightShoulder = 512, A = 4096, B = 8192, X = 16384,
+        Back = 32, A = 4096, B = 8192, X = 16384,
         LeftThumbstickLeft = 2097152, LeftThumbstickUp = 268435456, LeftThumbstickDown = 536870912, LeftThumbstickRight = 1073741824
     }
 

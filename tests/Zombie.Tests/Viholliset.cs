@@ -71,7 +71,7 @@ namespace Zombie.Tests
                 AK ak = new AK();
                 ak.shotsInThisMag = 30;
                 Runtime.player.Inventaario.add(ak);
-                Peli.Kaanna(MathHelper.Pi);
+                Peli.Kaanna(MathHelper.PiOver2 * 2);
                 zombi = Tuo("ZombiValkoinen", "etela");
             }).Odota(1).Paina("Tab").Tee(() =>
             {
