@@ -45,14 +45,14 @@ namespace Zombie
             if (this.time_since_add >= 1)
             {
                 this.aika = this.aika.Add(new TimeSpan(0, 0, (int)this.time_since_add));
-                this.time_since_add = 0;
+                this.time_since_add -= (int)this.time_since_add;
             }
         }
 
         public override string ToString()
         {
             int hours = this.aika.Hours;
-            return hours.ToString() + delimiter + this.aika.Minutes.ToString();
+            return hours.ToString() + delimiter + this.aika.Minutes.ToString("00");
         }
 
         public TimeSpan getAsTimeSpan()

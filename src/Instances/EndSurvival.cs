@@ -20,8 +20,9 @@ namespace Zombie.Instances
             device      = Runtime.gDevice;
             spriteBatch = Runtime.sBatchi;
             msg         = "You died! \n";
-            msg += "You survived for " + ((int)Runtime.elapsedTotalTime * 2) + " microfortnights (" + (int)Runtime.clock.getPassedTime().TotalHours + ":" + Runtime.clock.getPassedTime().Minutes + " game time), gaining " + score + " points!\n";
+            msg += "You survived for " + ((int)Runtime.elapsedTotalTime * 2) + " microfortnights (" + (int)Runtime.clock.getPassedTime().TotalHours + ":" + Runtime.clock.getPassedTime().Minutes.ToString("00") + " game time), gaining " + score + " points!\n";
             int index = Runtime.tHighScore.add(new HighScore.ScorePosition(Runtime.playerName + " @ " + Runtime.kartta.name, score));
+            Runtime.tHighScore.save();
             int i     = 0;
             foreach (HighScore.ScorePosition sP in Runtime.tHighScore.scoret)
             {

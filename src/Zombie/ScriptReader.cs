@@ -102,6 +102,10 @@ namespace Zombie
             skripti=new string[parameters.Length-5];
 
             Array.Copy(parameters, 5, skripti, 0, parameters.Length - 5);
+            for (int i = 0; i < skripti.Length; i++)
+            {
+                skripti[i] = skripti[i].Replace('£', '|');
+            }
 
         }
 
@@ -219,7 +223,7 @@ namespace Zombie
             int searchIndex = startIndex;
             int nestedStatements=0;
 
-            while (searchIndex>0)
+            while (searchIndex>=0)
             {
                 if (skripti[searchIndex].Equals("end "+str))
                 {
@@ -284,7 +288,8 @@ namespace Zombie
                 //its a function
                 if(funktio.Length>0)
                 {
-                    s=s.Replace(funktio+"("+param+")",checkFunctionCall(funktio,param.Split(',')).ToString(CultureInfo.InvariantCulture));
+                    double tulos = checkFunctionCall(funktio,param.Split(','));
+                    s=s.Replace(funktio+"("+param+")",(tulos < 0 ? "!" : "") + Math.Abs(tulos).ToString("F15", CultureInfo.InvariantCulture));
                 }
 // its just math
                 else
@@ -294,11 +299,11 @@ namespace Zombie
                     string sarvo;
                     if (arvo < 0)
                     {
-                        sarvo = "!" + Math.Abs(arvo).ToString(CultureInfo.InvariantCulture);
+                        sarvo = "!" + Math.Abs(arvo).ToString("F15", CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        sarvo = "" + arvo.ToString(CultureInfo.InvariantCulture);
+                        sarvo = "" + arvo.ToString("F15", CultureInfo.InvariantCulture);
                     }
 
                     s = s.Replace("(" + param + ")", sarvo);
@@ -550,7 +555,7 @@ namespace Zombie
             List<Character> objects = new List<Character>();
             if (obj == "zombies")
             {
-                foreach (Character z in Runtime.userObjects.Values)
+                foreach (Character z in Runtime.zombies)
                 {
                     objects.Add(z);
                 }
@@ -691,6 +696,10 @@ namespace Zombie
             {
                 if (imReadingFor != null)
                 {
+                    if (imReadingFor.kuva != null)
+                    {
+                        imReadingFor.kuva.Dispose();
+                    }
                     imReadingFor.kuva = Texture2D.FromFile(Runtime.gDevice, Runtime.campaignFolder + "\\" + args[0]);
                     imReadingFor.kuvaNelio = new Rectangle((int)(Runtime.screenCenter.X - (imReadingFor.kuva.Width / 2)), (int)(Runtime.screenCenter.Y - (imReadingFor.kuva.Height / 2)), imReadingFor.kuva.Width, imReadingFor.kuva.Height);
 
@@ -760,7 +769,7 @@ namespace Zombie
             }
             else if (komento.Equals("add"))
             {
-                Runtime.userVariables[args[0]] += getNumber(args[1]);
+                setUserVariable(args[0], getNumber(args[0]) + getNumber(args[1]));
             }
             else if (komento.Equals("goto"))
             {
@@ -893,10 +902,10 @@ namespace Zombie
             //colons separate variables
 
             //pipes separate commands from each other and
-            //from variables. maybe bad.
+            //from variables; a pipe in a command is saved as £.
             foreach (var a in skripti)
             {
-                palautus += "|" + a;
+                palautus += "|" + a.Replace('|', '£');
             }
 
             return palautus;

@@ -16,13 +16,12 @@ namespace Zombie {
             if (args.Length > 0 && args[0].Trim().ToLower() == "dolaunch")
             {
         #endif
-            using (game){
-                try {
-                    game = new Game1();
+            try {
+                using (game = new Game1()){
                     game.Run();
-                } catch (Exception) {
-                    System.Windows.Forms.MessageBox.Show("Sorry, but something went wrong :(. Error was logged to\n" + StorageContainer.TitleLocation +@"\error.log","Brainless failed!");
                 }
+            } catch (Exception) {
+                System.Windows.Forms.MessageBox.Show("Sorry, but something went wrong :(. Error was logged to\n" + StorageContainer.TitleLocation +@"\error.log","Brainless failed!");
             }
         #if !DEBUG
             } else {

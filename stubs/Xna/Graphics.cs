@@ -268,6 +268,8 @@ namespace Microsoft.Xna.Framework.Graphics
             }
         }
 
+        public void Dispose() { }
+
         public void Save(string filename, ImageFileFormat format)
         {
             using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(Width, Height, PixelFormat.Format32bppArgb))

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using Microsoft.Xna.Framework;
 using Xunit;
 using Zombie.Instances;
@@ -28,6 +30,45 @@ namespace Zombie.Tests
             }).Odota(16).Tee(() => Assert.Contains("Talk (E)", peli.Naytolla));
             peli.Paina("E").Odota(2).Tee(() => Assert.Contains("Eino: You made it!", peli.Naytolla));
             peli.Aja();
+        }
+
+        [Fact]
+        public void AScriptLoopsFromItsFirstLineAddsToALocalAndCountsWithNegativeFunctions()
+        {
+            Peli peli = new Peli().Kampanja("testi").Tee(() =>
+            {
+                Runtime.userVariables["@kierrokset"] = 0;
+                Runtime.runScript("silmukka.zsf"); // ends with set @tulos n*sin(270)+cos(90)
+            }).Odota(2);
+            peli.Tee(() =>
+            {
+                Assert.Empty(Runtime.InstanceStack);
+                Assert.Equal(3, Runtime.userVariables["@kierrokset"]);
+                Assert.Equal(-12, Runtime.userVariables["@tulos"], 5);
+            });
+            peli.Aja();
+        }
+
+        [Fact]
+        public void AMapWithUnknownSpritesAndDecimalValuesLoadsUnderACommaLocale()
+        {
+            CultureInfo kulttuuri = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fi-FI");
+            try
+            {
+                Peli peli = new Peli().Kampanja("testi").Tee(() => Runtime.runScript("outo.zsf")).Odota(2);
+                peli.Tee(() =>
+                {
+                    Assert.Equal("outo.lvl", Runtime.kartta.name);
+                    Assert.Empty(Runtime.InstanceStack);
+                    Assert.Equal(2.5f, Assert.Single(Runtime.lights).power);
+                });
+                peli.Aja();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = kulttuuri;
+            }
         }
     }
 }

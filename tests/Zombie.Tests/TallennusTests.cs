@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Xunit;
 using Zombie.Instances;
@@ -63,11 +65,37 @@ namespace Zombie.Tests
             Peli peli = new Peli().Kampanja("testi").Tee(() =>
             {
                 Runtime.userVariables["@vaihe"] = 0;
-                Runtime.runScript("odota.zsf"); // add @vaihe 1, wait 4, add @vaihe 10
+                Runtime.runScript("odota.zsf"); // add @vaihe 1, wait 4, add @vaihe 10, createInventory ... AK%1|Green herbs%2
             }).Odota(10).Paina("F1").Tee(() => Runtime.userVariables["@vaihe"] = 5).Paina("F2");
             peli.Tee(() => Assert.Equal(1, Runtime.userVariables["@vaihe"])).Odota(115);
-            peli.Tee(() => Assert.Equal(11, Runtime.userVariables["@vaihe"]));
+            peli.Tee(() =>
+            {
+                Assert.Equal(11, Runtime.userVariables["@vaihe"]);
+                Assert.Empty(Runtime.InstanceStack);
+                Assert.Equal(new[] { "AK", "Green herbs" }, Runtime.stashit[Runtime.stashit.Count - 1].inventaario.getList().ConvertAll(s => s.getItem().name));
+            });
             peli.Aja();
+        }
+
+        [Fact]
+        public void LoadGameBeforeTheSavesFolderExistsListsNothing()
+        {
+            string saves = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content/saves");
+            Directory.Move(saves, saves + "-pois");
+            try
+            {
+                Peli peli = new Peli().Odota(Peli.splash).Paina("Down", "Space").Odota(1);
+                peli.Tee(() =>
+                {
+                    Assert.IsType<SavesDialog>(Peli.Paallimmainen);
+                    Assert.Contains("Existing savegames:", peli.Naytolla);
+                }).Paina("Space", "Escape").Tee(() => Assert.IsType<MainMenu>(Peli.Paallimmainen));
+                peli.Aja();
+            }
+            finally
+            {
+                Directory.Move(saves + "-pois", saves);
+            }
         }
     }
 }

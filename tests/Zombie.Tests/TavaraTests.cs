@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Microsoft.Xna.Framework;
 using Xunit;
 using Zombie.Instances;
 
@@ -78,13 +79,13 @@ namespace Zombie.Tests
         }
 
         [Fact]
-        public void AOneShotTriggerRunsOnceAndAPromptingOneWaitsForTheKey()
+        public void AOneShotTriggerRunsOnceAPromptingOneWaitsForTheKeyAndAPlainOneRunsOnEachEntry()
         {
             Peli peli = new Peli().Kampanja("testi").Tee(() => Runtime.userVariables["@kerrat"] = 0);
             peli.Pida("A", 30).Odota(60).Tee(() =>
             {
                 Assert.Equal(1, Runtime.userVariables["@kerrat"]);
-                Assert.Equal(2, Runtime.trigut.Count); // the stash's and the prompting one stay
+                Assert.Equal(3, Runtime.trigut.Count); // the stash's, the prompting and the plain one stay
             });
             peli.Pida("D", 30).Pida("W", 25).Odota(20).Tee(() =>
             {
@@ -92,6 +93,10 @@ namespace Zombie.Tests
                 Assert.Equal(1, Runtime.userVariables["@kerrat"]);
             });
             peli.Paina("E").Odota(1).Paina("E").Odota(1).Tee(() => Assert.Equal(3, Runtime.userVariables["@kerrat"]));
+            Vector2 sisalla = new Vector2(425, 75), ulkona = new Vector2(425, 175); // the plain trigger at tile (8, 1)
+            peli.Tee(() => Runtime.player.setPos(sisalla)).Odota(120).Tee(() => Assert.Equal(4, Runtime.userVariables["@kerrat"])); // triggers are checked every 0.5 s
+            peli.Tee(() => Runtime.player.setPos(ulkona)).Odota(40).Tee(() => Runtime.player.setPos(sisalla)).Odota(40);
+            peli.Tee(() => Assert.Equal(5, Runtime.userVariables["@kerrat"]));
             peli.Aja();
         }
     }

@@ -21,7 +21,7 @@ namespace Zombie
             SwitchImage(Loaded.Handman.special.frame[0]);
 
             if (MathRoutines.circleContainsPoint(position, center.X + 30 + attackTarget.center.X, attackTarget.position) &&
-                rotation < MathRoutines.getRotationByComponents(attackTarget.position - position) + 0.4f)
+                System.Math.Abs(MathRoutines.simplifyRotation(rotation - MathRoutines.getRotationByComponents(attackTarget.position - position))) < 0.4f)
             {
                 return true;
             }

@@ -508,7 +508,7 @@ namespace Zombie
 
             
 		    double etaisyys = 999999999;
-		    Enemy eka = zombies[0];
+		    Enemy eka = null;
 
             List<List<Enemy>> targetZone = zGrid.GetZombies(piste);
 
@@ -575,9 +575,10 @@ namespace Zombie
 
 		    Stack<Instance> mahdollisetObjektit = new Stack<Instance>();
 
-		    while (InstanceStack.Peek() != i) 
+		    while (InstanceStack.Count > 0 && InstanceStack.Peek() != i) 
 			    mahdollisetObjektit.Push(InstanceStack.Pop());
-		    InstanceStack.Pop(); // remove the instance too
+		    if (InstanceStack.Count > 0)
+			    InstanceStack.Pop(); // remove the instance too
 
 		    while (mahdollisetObjektit.Count > 0) 
 			    InstanceStack.Push(mahdollisetObjektit.Pop());

@@ -6,6 +6,7 @@ namespace Zombie
         private string skripti;
         private bool kertakaikkiaan;
         private bool lauennut;
+        private bool sisalla;
         private ItemStash stash;
 
         public string aPrompt { get; private set; }
@@ -38,10 +39,15 @@ namespace Zombie
         /// </summary>
         public bool check()
         {
-            if (isInside(Runtime.player.position.X, Runtime.player.position.Y))
+            bool oliSisalla = sisalla;
+            sisalla = isInside(Runtime.player.position.X, Runtime.player.position.Y);
+            if (sisalla)
             {
                 if (aPrompt.Length == 0)
-                    activate();
+                {
+                    if (!oliSisalla)
+                        activate();
+                }
                 else
                     Runtime.onKeyPress = this;
             }

@@ -45,7 +45,7 @@ namespace Zombie {
             lisaaIndeksit(indeksit, paikka);
             bool valaiseeko = false;
             foreach (Light v in Runtime.lights) {
-                if (valot.Count >= Runtime.maxLights) { break; }
+                if (valot.Count >= Runtime.maxLights && !valot.Contains(v)) { continue; }
                 if (v.valaiseeko(tr)) {
                     if (!valaiseeko) {
                         lisaaIndeksit(indeksitValaistu, paikka);
@@ -106,7 +106,7 @@ namespace Zombie {
             if (nMap != null)
                 fx.Parameters["xNormalMap"].SetValue(nMap);
             fx.CommitChanges();
-            Runtime.gDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, first, last - first, 0, jee / 3);
+            Runtime.gDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, first, last - first + 1, 0, jee / 3);
         }
     }
 

@@ -86,6 +86,10 @@ namespace Zombie.Instances
             List<String> returnValue = new List<string>();
 
             DirectoryInfo dinfo = new DirectoryInfo(Path.Combine(StorageContainer.TitleLocation, "Content/saves"));   
+            if (!dinfo.Exists)
+            {
+                return returnValue.ToArray();
+            }
             FileInfo[] files = dinfo.GetFiles("*.sav");
             foreach (FileInfo file in files)
             {

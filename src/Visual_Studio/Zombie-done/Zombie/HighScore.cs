@@ -30,6 +30,11 @@ namespace Zombie
 
         ~HighScore()
         {
+            save();
+        }
+
+        public void save()
+        {
             try
             {
                 DirectoryInfo d = new DirectoryInfo("Content/saves");
@@ -66,6 +71,10 @@ namespace Zombie
             if (scoret.Count() > 10)
             {
                 scoret.RemoveAt(10);
+                if (location == 10)
+                {
+                    location = -1;
+                }
             }
 
             return location;

@@ -57,7 +57,7 @@ namespace Zombie
 
                 base.Add(index, texture);
 
-                if (normalMaps != null && texture != null)
+                if (normalMaps != null && texture != null && !normalMaps.ContainsKey(texture))
                 {
                     normalMaps.Add(texture, Routines.calculateNormalMap(heightMap));
                 }

@@ -47,6 +47,12 @@ namespace Zombie
             }
         }
 
+        public void bubbleUp(PNode node)
+        {
+            int index = System.Array.IndexOf(heap, node, 0, last + 1);
+            if (index >= 0) { this.bubbleUp(index); }
+        }
+
         private void bubbleDown(int index)
         {
             if (!this.hasLeftChild(index))

@@ -73,6 +73,7 @@ namespace Zombie
                         else if (parent.g + 1 < nodemap[pastX, pastY].g)
                         {
                             nodemap[pastX,pastY].setParent(parent);
+                            heap.bubbleUp(nodemap[pastX, pastY]);
                         }
 
 

@@ -9,19 +9,21 @@ using System;using System.Collections.Generic;using System.Linq;using System.Tex
              {
                  string logFile = System.IO.Path.Combine(StorageContainer.TitleLocation, "error.log");
                  // Create an instance of StreamWriter to write text to a file.
-                 TextWriter tw = new StreamWriter(logFile, true);
-                 // Write to the file using StreamWriter class.
-                 tw.WriteLine("Exception occurred at " + DateTime.Now.ToString());
-                 tw.WriteLine("Exception source: " + e.Source);
-                 tw.WriteLine("Message: " + e.Message);
-                 tw.WriteLine("Stack trace: " + e.StackTrace);
-                 tw.Close();
+                 using (TextWriter tw = new StreamWriter(logFile, true))
+                 {
+                     // Write to the file using StreamWriter class.
+                     tw.WriteLine("Exception occurred at " + DateTime.Now.ToString());
+                     tw.WriteLine("Exception source: " + e.Source);
+                     tw.WriteLine("Message: " + e.Message);
+                     tw.WriteLine("Stack trace: " + e.StackTrace);
+                     tw.Close();
+                 }
              }
              catch
              {
                  // unable to write the log, ignore
              }
              // pass the exception along
-             throw new Exception("Handled by Game1.exceptionHandler");
+             throw new Exception("Handled by Game1.exceptionHandler", e);
          }
      } }

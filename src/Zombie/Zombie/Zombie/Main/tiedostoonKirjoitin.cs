@@ -6,12 +6,12 @@ using System;using System.Collections.Generic;using System.Linq;using System.Tex
         {
             
            if (!running)
-            { running = true; while (this.kirjoitettavat.Count > 0)
+            { running = true; try { while (this.kirjoitettavat.Count > 0)
                 {
                     var curr = kirjoitettavat.Dequeue();
                     curr.Save(@"z:\tmp\brainless\" + laskuri++ + ".jpg", ImageFileFormat.Jpg);
                 }
-               running = false;
+               } finally { running = false; }
 
             }
         }

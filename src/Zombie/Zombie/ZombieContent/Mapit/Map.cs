@@ -287,7 +287,7 @@ public class Map
             {
                 onko_seina = true;
                 string[] tmp = line[3].Split('x');
-                koko = new Vector2(float.Parse(tmp[0]) * 50, float.Parse(tmp[1]) * 50); //vaihdettu ruudut
+                koko = new Vector2(Routines.parseFloat(tmp[0]) * 50, Routines.parseFloat(tmp[1]) * 50); //vaihdettu ruudut
             }
 
             int kulma = int.Parse(line[4]);
@@ -459,17 +459,17 @@ public class Map
         {
             tblPeneTable[(int)ulkokulma.X, (int)ulkokulma.Y] = false;
             Animation tmp = new Animation(line[3], true, 200);
-            Runtime.addNPC((int)ulkokulma.X * 50 + 25, (int)ulkokulma.Y * 50 + 25, tmp, line[4], float.Parse(line[5]));
+            Runtime.addNPC((int)ulkokulma.X * 50 + 25, (int)ulkokulma.Y * 50 + 25, tmp, line[4], Routines.parseFloat(line[5]));
         }
         else if (line[2].Equals("l"))
         {
-            Runtime.lights.Add(new Light(new Vector3(-ulkokulma.X * 50, ulkokulma.Y * 50, float.Parse(line[3])), float.Parse(line[4]), int.Parse(line[5])));
+            Runtime.lights.Add(new Light(new Vector3(-ulkokulma.X * 50, ulkokulma.Y * 50, Routines.parseFloat(line[3])), Routines.parseFloat(line[4]), int.Parse(line[5])));
         }
         else if (line[2].Equals("s"))
         {
             sprite = Loaded.trashSprites[line[3]];
             trashes.Add(new Trash(
-                    ulkokulma * 50, MathHelper.ToRadians(float.Parse(line[4])), sprite, 0));
+                    ulkokulma * 50, MathHelper.ToRadians(Routines.parseFloat(line[4])), sprite, 0));
         }
         else if (line[2].Equals("i"))
         {

@@ -295,7 +295,7 @@ namespace Zombie
                 List<Enemy> zs = Runtime.zGrid.GetZombiesByArea(this.position, 15, 15); // reveal nearby zombies
                 foreach (Enemy z in zs)
                 {
-                    if (Math.Abs(MathRoutines.simplifyRotation(rotation) - MathRoutines.getRotationByComponents(z.position - position))
+                    if (Math.Abs(MathRoutines.simplifyRotation(rotation - MathRoutines.getRotationByComponents(z.position - position)))
                         < 0.7853982f)
                         z.isShotTowards();
                 }
