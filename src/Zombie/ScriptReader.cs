@@ -288,25 +288,12 @@ namespace Zombie
                 //its a function
                 if(funktio.Length>0)
                 {
-                    double tulos = checkFunctionCall(funktio,param.Split(','));
-                    s=s.Replace(funktio+"("+param+")",(tulos < 0 ? "!" : "") + Math.Abs(tulos).ToString("F15", CultureInfo.InvariantCulture));
+                    s=s.Replace(funktio+"("+param+")",numberToString(checkFunctionCall(funktio,param.Split(','))));
                 }
 // its just math
                 else
                 {
-                    double arvo = getNumber(param);
-
-                    string sarvo;
-                    if (arvo < 0)
-                    {
-                        sarvo = "!" + Math.Abs(arvo).ToString("F15", CultureInfo.InvariantCulture);
-                    }
-                    else
-                    {
-                        sarvo = "" + arvo.ToString("F15", CultureInfo.InvariantCulture);
-                    }
-
-                    s = s.Replace("(" + param + ")", sarvo);
+                    s = s.Replace("(" + param + ")", numberToString(getNumber(param)));
                 }
             }
 
@@ -412,6 +399,16 @@ namespace Zombie
                 return -1;
             }
            
+        }
+
+        //a number written back into an expression: negatives as "!n", never with an exponent
+        private string numberToString(double arvo)
+        {
+            if (arvo < 0)
+            {
+                return "!" + Math.Abs(arvo).ToString("F15", CultureInfo.InvariantCulture);
+            }
+            return arvo.ToString("F15", CultureInfo.InvariantCulture);
         }
 
         public void setUserVariable(string var, double val)

@@ -43,13 +43,10 @@ namespace Zombie
             sisalla = isInside(Runtime.player.position.X, Runtime.player.position.Y);
             if (sisalla)
             {
-                if (aPrompt.Length == 0)
-                {
-                    if (!oliSisalla)
-                        activate();
-                }
-                else
+                if (aPrompt.Length > 0)
                     Runtime.onKeyPress = this;
+                else if (!oliSisalla)
+                    activate();
             }
             else if (Runtime.onKeyPress == this)
             {

@@ -53,7 +53,7 @@ namespace Zombie
                                 if (line.Split('=')[0].ToLower().Trim() == "mousesens")
                                 {
                                     String j = line.Split('=')[1];
-                                    Runtime.mouseSensitivity = Single.Parse(j, System.Globalization.CultureInfo.InvariantCulture);
+                                    Runtime.mouseSensitivity = Routines.parseFloat(j);
                                 }
                             }
                             catch (Exception)
