@@ -119,9 +119,9 @@ namespace Zombie
         private void update_vertices()
         {
             Vector2 pos = this.position + lonkero;
-            float oct = this.center.Length();
-            Vector2 topLeft = MathRoutines.getComponentsByRotation(this.rotation + this.centerAngle) * oct;
-            Vector2 topRight = MathRoutines.getComponentsByRotation(this.rotation - this.centerAngle) * oct;
+            float ray = this.center.Length();
+            Vector2 topLeft = MathRoutines.getComponentsByRotation(this.rotation + this.centerAngle) * ray;
+            Vector2 topRight = MathRoutines.getComponentsByRotation(this.rotation - this.centerAngle) * ray;
             verteksit[0].Position = Routines.toV3(pos - topLeft);
             verteksit[1].Position = Routines.toV3(pos - topRight);
 

@@ -34,8 +34,8 @@ namespace Zombie
 
         public void Commit()
         {
-            Vector2 zoom = MathRoutines.getComponentsByRotation(Runtime.cam.rotation);
-            viewMatrix = Matrix.CreateLookAt(Routines.toV3(Runtime.cam.position) + new Vector3(0f, 0f, 100f * Runtime.cam.zoomLevel * 10), Routines.toV3(lookAt), new Vector3(-zoom.X, zoom.Y, 0));
+            Vector2 ylos = MathRoutines.getComponentsByRotation(Runtime.cam.rotation);
+            viewMatrix = Matrix.CreateLookAt(Routines.toV3(Runtime.cam.position) + new Vector3(0f, 0f, 100f * Runtime.cam.zoomLevel * 10), Routines.toV3(lookAt), new Vector3(-ylos.X, ylos.Y, 0));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Zombie
         public void isHitWith(Round r)
         {
             addDamage((int)r.damage);
-            Move(MathRoutines.getComponentsByRotation(r.rotation) * (float)r.stoppingPower());
+            Move(MathRoutines.getComponentsByRotation(r.rotation) * r.stoppingPower());
             r.damage = (int)(r.damage / 100 * r.penetrationPower);
             if (r.damage < 2)
             {

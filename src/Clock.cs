@@ -39,9 +39,9 @@ namespace Zombie
             this.aika = this.aika.Add(new TimeSpan(hours, minutes, 0));
         }
 
-        public void Update(double elapseD)
+        public void Update(double elapsed)
         {
-            this.time_since_add += (elapseD*this.multiplier);
+            this.time_since_add += (elapsed*this.multiplier);
             if (this.time_since_add >= 1)
             {
                 this.aika = this.aika.Add(new TimeSpan(0, 0, (int)this.time_since_add));
@@ -51,8 +51,7 @@ namespace Zombie
 
         public override string ToString()
         {
-            int hours = this.aika.Hours;
-            return hours.ToString() + delimiter + this.aika.Minutes.ToString("00");
+            return this.aika.Hours.ToString() + delimiter + this.aika.Minutes.ToString("00");
         }
 
         public TimeSpan getAsTimeSpan()
@@ -103,11 +102,11 @@ namespace Zombie
 
         public void DrawAnalogClockFace(Vector2 targetVec, float scale)
         {
-            Zombie.Runtime.sBatchi.Draw(this.clockFaceTex, targetVec + this.clockFaceCenter, null, Color.White, 0, this.clockFaceCenter, scale, SpriteEffects.None, 0);
-            float minuteDegrees = (float)(2 * Math.PI * ((float)this.aika.Minutes / 60));
-            float hourDegrees = (float)(2 * Math.PI * ((float)this.aika.Hours / 12)) + (minuteDegrees / 12);
-            Zombie.Runtime.sBatchi.Draw(this.pointerTex, targetVec + this.clockFaceCenter, null, Color.White, minuteDegrees, this.clockFaceCenter, scale, SpriteEffects.None, 0);
-            Zombie.Runtime.sBatchi.Draw(this.pointerTex, targetVec + this.clockFaceCenter, null, Color.White, hourDegrees, this.clockFaceCenter, scale, SpriteEffects.None, 0);
+            Runtime.sBatchi.Draw(this.clockFaceTex, targetVec + this.clockFaceCenter, null, Color.White, 0, this.clockFaceCenter, scale, SpriteEffects.None, 0);
+            float minuteRadians = (float)(2 * Math.PI * ((float)this.aika.Minutes / 60));
+            float hourRadians = (float)(2 * Math.PI * ((float)this.aika.Hours / 12)) + (minuteRadians / 12);
+            Runtime.sBatchi.Draw(this.pointerTex, targetVec + this.clockFaceCenter, null, Color.White, minuteRadians, this.clockFaceCenter, scale, SpriteEffects.None, 0);
+            Runtime.sBatchi.Draw(this.pointerTex, targetVec + this.clockFaceCenter, null, Color.White, hourRadians, this.clockFaceCenter, scale, SpriteEffects.None, 0);
         }
 
 

@@ -41,7 +41,7 @@ namespace Zombie
 
         InputHandler iHandler = new InputHandler();
 
-        double seconds_since_updated_not_so_importart_stuff = 100.0;
+        double seconds_since_updated_not_so_important_stuff = 100.0;
         double not_so_important_stuff_update_rate = 0.5; //s
         #endregion
 
@@ -50,7 +50,7 @@ namespace Zombie
         {
             graphics = new GraphicsDeviceManager(this);
 
-            Content.RootDirectory = Path.Combine(Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation, "Content");
+            Content.RootDirectory = Path.Combine(StorageContainer.TitleLocation, "Content");
 
         }
         protected override void Initialize()
@@ -77,7 +77,7 @@ namespace Zombie
             IsFixedTimeStep = (Runtime.limitFPS != 0);
             if (IsFixedTimeStep)
             {
-                TargetElapsedTime = new TimeSpan(new TimeSpan(0, 0, 0, 0, 1000 / Runtime.limitFPS).Ticks);
+                TargetElapsedTime = new TimeSpan(0, 0, 0, 0, 1000 / Runtime.limitFPS);
             }
             graphics.ApplyChanges();
             if (Runtime.fullScreen)
@@ -155,7 +155,7 @@ namespace Zombie
 
         public static int getTileByPixels(int pixelCount)
         {
-            return pixelCount / 50;
+            return pixelCount / Runtime.tileSize;
         }
 
 
@@ -164,7 +164,7 @@ namespace Zombie
                 lightingFX.Parameters["xAmbient"].SetValue(Runtime.auringonvalo + Runtime.valolisa);
                 //Dynaamiset asiat pelaajaan nyt...
                 lightingFX.Parameters["xGunFlashPos"].SetValue(Routines.toV3(Runtime.player.position + MathRoutines.getComponentsByRotation(Runtime.player.rotation) * 50f) +new Vector3(0, 0, 20));
-                lightingFX.Parameters["xGunFlashPower"].SetValue((float)(Runtime.gunFlash/10f));
+                lightingFX.Parameters["xGunFlashPower"].SetValue(Runtime.gunFlash/10f);
                 double random_f = Runtime.noppa.NextDouble() - 0.5;
                 random_f /= 30.0;
                 lightingFX.Parameters["xTaskulamppuPos"].SetValue(Routines.toV3(Runtime.player.gunBarrelPos) + new Vector3(0,0,20));
@@ -261,10 +261,10 @@ namespace Zombie
                 Runtime.player.updateAll();
 
                 //asiat jotka ei kannatta aina päivittää yhä uudelleen:
-                seconds_since_updated_not_so_importart_stuff += Runtime.elapsedTime;
-                if (seconds_since_updated_not_so_importart_stuff > not_so_important_stuff_update_rate)
+                seconds_since_updated_not_so_important_stuff += Runtime.elapsedTime;
+                if (seconds_since_updated_not_so_important_stuff > not_so_important_stuff_update_rate)
                 {
-                    seconds_since_updated_not_so_importart_stuff = 0;
+                    seconds_since_updated_not_so_important_stuff = 0;
                     Runtime.OnScreenText.removeOlds();
                     Runtime.checkTriggers();
 
@@ -287,7 +287,7 @@ namespace Zombie
                     }
 
                     //Putsataan ruumiita pois
-                    if (Runtime.ruumiit.Count > 40)
+                    if (Runtime.ruumiit.Count > Runtime.maxCorpses)
                     {
                         Runtime.ruumiit.RemoveAt(0);
                     }                    
@@ -452,7 +452,7 @@ namespace Zombie
             }
             if (iHandler.wasPressed(Runtime.controls.inventory))
             {
-                Inventory t = null;
+                Inventory nearStashInventory = null;
                 //jos on lähellä kassaa, anna se..
                 double shortest_distance = 999999;
                 foreach (ItemStash stash in Runtime.stashit)
@@ -463,11 +463,11 @@ namespace Zombie
                         shortest_distance = new_dist;
                         if (shortest_distance < 100)
                         {
-                            t = stash.inventaario;
+                            nearStashInventory = stash.inventaario;
                         }
                     }
                 }
-                Runtime.runInstance(new Instances.TradeScreen(t, false));
+                Runtime.runInstance(new Instances.TradeScreen(nearStashInventory, false));
             }
 
             if (iHandler.wasPressed(Keys.H))

@@ -60,10 +60,7 @@ public class Map
     {
         if (!(x > tblPeneTable.GetUpperBound(0) || x < 0 || y > tblPeneTable.GetUpperBound(1) || y < 0))
         {
-            if(tblPeneTable[x, y])
-                return true;
-            else
-                return false;
+            return tblPeneTable[x, y];
         }
         else
         {
@@ -101,11 +98,11 @@ public class Map
     /// <returns></returns>
     private void LoadTiles(string filename)
     {
-        string[] foo = filename.Split('\\');
-        this.name = foo[foo.Length - 1];
+        string[] polunOsat = filename.Split('\\');
+        this.name = polunOsat[polunOsat.Length - 1];
 
         Routines.drawLoadScreen(10, "Loading map...", Runtime.sBatchi);
-        List<string> linnut = Routines.readFile(filename);
+        List<string> rivit = Routines.readFile(filename);
         string[] palat = null;
 
         int i = 0;
@@ -114,11 +111,11 @@ public class Map
             int lev = 0, kor = 0;
 
             bool mapLoaded = false;
-            int linnaNumero = 0;
+            int riviNumero = 0;
 
             while (!mapLoaded)
             {
-                palat = linnut[linnaNumero].ToLower().Split('|');
+                palat = rivit[riviNumero].ToLower().Split('|');
 
                 if (palat[0] == "width") // leveys kertoina tileistä
                     lev = int.Parse(palat[1]);
@@ -131,8 +128,8 @@ public class Map
                 if (kor != 0 && lev != 0 && lighting != -1)                    
                     mapLoaded = true;
                 // Jos tiedosto luettu loppuun, mita vitun paskaa, v ihood.. Anteeksi...
-                linnaNumero++;
-                if (linnaNumero >= linnut.Count)
+                riviNumero++;
+                if (riviNumero >= rivit.Count)
                     Routines.Error("Bad map file, very bad", true);                
             }
 
@@ -163,12 +160,11 @@ public class Map
             Routines.drawLoadScreen(20, "Interpreting mapfile...", Runtime.sBatchi);
 
             i = 0;
-            for ( ; i < linnut.Count; i++)
+            for ( ; i < rivit.Count; i++)
             {
-                Routines.drawLoadScreen(20 + (int)(((double)i / (double)linnut.Count) * 60), "Interpreting mapfile...", Runtime.sBatchi);
+                Routines.drawLoadScreen(20 + (int)(((double)i / rivit.Count) * 60), "Interpreting mapfile...", Runtime.sBatchi);
                
-                palat = new string[0];
-                palat = linnut[i].Split('|');
+                palat = rivit[i].Split('|');
 
                 // vähemmän charia, liekö tämä järkevin tapa
                 if (palat.Length == 2)
@@ -191,7 +187,7 @@ public class Map
         }
         catch (IndexOutOfRangeException)
         {
-            Routines.Error("Somebody's written a malformed tile description (Index out of range)! Very naughty. Line" + linnut[i], true);
+            Routines.Error("Somebody's written a malformed tile description (Index out of range)! Very naughty. Line" + rivit[i], true);
         }
 
         Routines.drawLoadScreen(90, "Generating trash... might take a while.", Runtime.sBatchi);
@@ -209,7 +205,7 @@ public class Map
         {
             if (tmp.count == 1)
             {
-                var tmp2 = TerrainRect.Sala(tmp, (float)ncolLeafTexture, (float)nrowLeafTexture);
+                var tmp2 = TerrainRect.Sala(tmp, ncolLeafTexture, nrowLeafTexture);
                 float vx = ((float)Runtime.noppa.Next(ncolLeafTexture)) / ncolLeafTexture;
                 float vy = ((float)Runtime.noppa.Next(nrowLeafTexture)) / nrowLeafTexture;
                 for (int k = 0; k < 4; k++)
@@ -255,7 +251,6 @@ public class Map
             sprite = Loaded.groundSprites[line[3]];
             if (sprite != null)
             {
-                Vector2 size = new Vector2(sprite.Width, sprite.Height);
                 Vector2[] corners = getCorners(
                     ulkokulma, new Vector2(sprite.Width, sprite.Height), true, int.Parse(line[4]));
                 Runtime.groundList.addToQueue(
@@ -287,7 +282,7 @@ public class Map
             {
                 onko_seina = true;
                 string[] tmp = line[3].Split('x');
-                koko = new Vector2(Routines.parseFloat(tmp[0]) * 50, Routines.parseFloat(tmp[1]) * 50); //vaihdettu ruudut
+                koko = new Vector2(Routines.parseFloat(tmp[0]) * Runtime.tileSize, Routines.parseFloat(tmp[1]) * Runtime.tileSize); //vaihdettu ruudut
             }
 
             int kulma = int.Parse(line[4]);
@@ -350,8 +345,8 @@ public class Map
                 koko.X = koko.Y;
                 koko.Y = tempf;
             }
-            int x_leveys = (int)(koko.X / 50);
-            int y_leveys = (int)(koko.Y / 50);
+            int x_leveys = (int)(koko.X / Runtime.tileSize);
+            int y_leveys = (int)(koko.Y / Runtime.tileSize);
             
             for (int x = (int)ulkokulma.X; x < ulkokulma.X + x_leveys; x++)
             {
@@ -369,7 +364,7 @@ public class Map
         else if (line[2].Equals("p"))
         {
             tblPeneTable[(int)ulkokulma.X, (int)ulkokulma.Y] = false;
-            Vector2 position = (ulkokulma * 50);
+            Vector2 position = ulkokulma * Runtime.tileSize;
             position.X += 25;
             position.Y += 25;
             Vector2 []tmpis;
@@ -431,7 +426,7 @@ public class Map
         else if (line[2].Equals("a"))
         {
             
-            Vector2 y = ulkokulma*50 + new Vector2(25, 25);
+            Vector2 paikka = ulkokulma*Runtime.tileSize + new Vector2(25, 25);
 
             // aika pitkä muotoilua, koska defaultarvot
             string AP_name = line[3];
@@ -442,42 +437,40 @@ public class Map
                 AP_name = line[3] + "_" + i;
                 i++;
             }
-            aloitusPaikka.Add(AP_name, y);
+            aloitusPaikka.Add(AP_name, paikka);
         }
         else if (line[2].Equals("t"))
         {
             bool kertakaikkiaan = false;
-            string jotai = "";
+            string kehote = "";
             if ((line.Length > 6) && line[6][0] != '0')
                 kertakaikkiaan = true;
             if (line.Length > 7)
-                jotai = line[7];
-            Runtime.trigut.Add(new Trigger((int)ulkokulma.X * 50, (int)ulkokulma.Y * 50,
-                int.Parse(line[3]) * 50, int.Parse(line[4]) * 50, line[5], kertakaikkiaan, jotai));
+                kehote = line[7];
+            Runtime.trigut.Add(new Trigger((int)ulkokulma.X * Runtime.tileSize, (int)ulkokulma.Y * Runtime.tileSize,
+                int.Parse(line[3]) * Runtime.tileSize, int.Parse(line[4]) * Runtime.tileSize, line[5], kertakaikkiaan, kehote));
         }
         else if (line[2].Equals("n"))
         {
             tblPeneTable[(int)ulkokulma.X, (int)ulkokulma.Y] = false;
-            Animation tmp = new Animation(line[3], true, 200);
-            Runtime.addNPC((int)ulkokulma.X * 50 + 25, (int)ulkokulma.Y * 50 + 25, tmp, line[4], Routines.parseFloat(line[5]));
+            Runtime.addNPC((int)ulkokulma.X * Runtime.tileSize + 25, (int)ulkokulma.Y * Runtime.tileSize + 25, new Animation(line[3], true, 200), line[4], Routines.parseFloat(line[5]));
         }
         else if (line[2].Equals("l"))
         {
-            Runtime.lights.Add(new Light(new Vector3(-ulkokulma.X * 50, ulkokulma.Y * 50, Routines.parseFloat(line[3])), Routines.parseFloat(line[4]), int.Parse(line[5])));
+            Runtime.lights.Add(new Light(new Vector3(-ulkokulma.X * Runtime.tileSize, ulkokulma.Y * Runtime.tileSize, Routines.parseFloat(line[3])), Routines.parseFloat(line[4]), int.Parse(line[5])));
         }
         else if (line[2].Equals("s"))
         {
             sprite = Loaded.trashSprites[line[3]];
             trashes.Add(new Trash(
-                    ulkokulma * 50, MathHelper.ToRadians(Routines.parseFloat(line[4])), sprite, 0));
+                    ulkokulma * Runtime.tileSize, MathHelper.ToRadians(Routines.parseFloat(line[4])), sprite, 0));
         }
         else if (line[2].Equals("i"))
         {
-            string[] insertee = new string[line.Length - 3];
-            Array.Copy(line, 3, insertee, 0, line.Length - 3);
+            string[] merkinnat = new string[line.Length - 3];
+            Array.Copy(line, 3, merkinnat, 0, line.Length - 3);
 
-            Inventory iventiz = Routines.parseInventory(insertee);
-            Runtime.stashit.Add(new ItemStash(iventiz, ulkokulma * 50));
+            Runtime.stashit.Add(new ItemStash(Routines.parseInventory(merkinnat), ulkokulma * Runtime.tileSize));
         }
     }
 
@@ -499,7 +492,7 @@ public class Map
         }
 
         Vector2[] points = new Vector2[4];
-        points[0] = topLeft * 50;
+        points[0] = topLeft * Runtime.tileSize;
         points[1] = new Vector2(points[0].X + size.X, points[0].Y);
         points[2] = points[0] + size;
         points[3] = new Vector2(points[0].X, points[0].Y + size.Y);
@@ -553,10 +546,10 @@ public class Map
     public Vector2 findGoodWayPoint()
     {
         // Koordinaatti ruudukossa.
-        Vector2 position = findGoodSpawnSpot() / 50;
+        Vector2 position = findGoodSpawnSpot() / Runtime.tileSize;
                 
         return (randomPosition(position.X - 3, position.Y - 3,
-            position.X + 3, position.Y + 3, true) * 50);
+            position.X + 3, position.Y + 3, true) * Runtime.tileSize);
     }
 
     public Vector2 findGoodSpawnSpot()
@@ -608,23 +601,23 @@ public class Map
 
     private void generateLeaves(float multiplier, Vector2 pos, int width, int height, bool checkPenetrability)
     {
-        int isoviiva = 3;
+        int reunus = 3;
 
         int x1 = (int)pos.X;
         int x2 = (int)pos.X + width;
         int y1 = (int)pos.Y;
         int y2 = (int)pos.Y + height;
-        int lkm1 = 0;
-        int lkm2 = (int)(multiplier * (width + height) * lehtiaRuutuaKohti);
+        int lisatty = 0;
+        int tavoite = (int)(multiplier * (width + height) * lehtiaRuutuaKohti);
         int bailout = 0;
-        while (lkm1 < lkm2)
+        while (lisatty < tavoite)
         {
             bailout++;
-            if (bailout > lkm2 && lkm1 == 0)
+            if (bailout > tavoite && lisatty == 0)
                 return;
                 
-            Vector2 paikka = randomPosition(x1 - isoviiva, y1 - isoviiva,
-                x2 + isoviiva, y2 + isoviiva);
+            Vector2 paikka = randomPosition(x1 - reunus, y1 - reunus,
+                x2 + reunus, y2 + reunus);
             if (checkPenetrability &&
                 x1 < paikka.X && paikka.X < x2 &&
                 y1 < paikka.Y && paikka.Y < y2)
@@ -632,19 +625,18 @@ public class Map
                 continue;
             }
             double prob = Math.Exp(-(distToRectangle(paikka, x1, x2, y1, y2) / 3.0f));
-            double miips = prob;
+            double kynnys = prob;
             int lisa = 1;
             if (prob *  multiplier * lehtiaRuutuaKohti > 100)
             {
                 lisa = ncolLeafTexture * nrowLeafTexture;
-                miips = prob / lisa;
+                kynnys = prob / lisa;
             }
-            double num = Runtime.noppa.NextDouble();
-            if (!(num > miips))
+            if (!(Runtime.noppa.NextDouble() > kynnys))
             {
                 this.leaves.Add(new Leaf(
-                    paikka * 50, (float)(Runtime.noppa.NextDouble() * 2 * Math.PI), Loaded.trashSprites["lehtia"], 1, lisa));
-                lkm1 += lisa;
+                    paikka * Runtime.tileSize, (float)(Runtime.noppa.NextDouble() * 2 * Math.PI), Loaded.trashSprites["lehtia"], 1, lisa));
+                lisatty += lisa;
             }
         }
     }
@@ -668,7 +660,7 @@ public class Map
         {
             Vector2 pos = randomPosition(0, 0, w, h, true);
             trashes.Add(new Trash(
-                    pos * 50, (float)(Runtime.noppa.NextDouble() * 2 * Math.PI), tmp[Runtime.noppa.Next(tmp.Length)], 1)
+                    pos * Runtime.tileSize, (float)(Runtime.noppa.NextDouble() * 2 * Math.PI), tmp[Runtime.noppa.Next(tmp.Length)], 1)
                  );
         }
     }
@@ -692,28 +684,28 @@ public class Map
             {
                 if (!getPenetrability(x + dx, y + dy))
                 {
-                    float foo = 0;
+                    float etaisyysNelio = 0;
                     // tallennetaan lähin
                     if (dx < 0)
                     {
                         // yksi "korjausta", jotta se olisi täsmällisempi
-                        foo += (dx - temp_x + 1) * (dx - temp_x + 1);
+                        etaisyysNelio += (dx - temp_x + 1) * (dx - temp_x + 1);
                     }
                     else if (dx > 0)
                     {
-                        foo += (dx - temp_x) * (dx - temp_x);
+                        etaisyysNelio += (dx - temp_x) * (dx - temp_x);
                     }
                     if (dy < 0)
                     {
-                        foo += (dy - temp_y + 1) * (dy - temp_y + 1);
+                        etaisyysNelio += (dy - temp_y + 1) * (dy - temp_y + 1);
                     }
                     else if (dy > 0)
                     {
-                        foo += (dy - temp_y) * (dy - temp_y);
+                        etaisyysNelio += (dy - temp_y) * (dy - temp_y);
                     }
-                    if (foo < tulos)
+                    if (etaisyysNelio < tulos)
                     {
-                        tulos = foo;
+                        tulos = etaisyysNelio;
                     }
                 }
             }

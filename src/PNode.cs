@@ -47,7 +47,7 @@ namespace Zombie
 
         public Vector2 asVector()
         {
-            return new Vector2(x * 50 + 25, y * 50 + 25);
+            return new Vector2(x * Runtime.tileSize + 25, y * Runtime.tileSize + 25);
         }
 
         public PNode getParent()

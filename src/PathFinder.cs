@@ -19,10 +19,10 @@ namespace Zombie
             PNode[,] nodemap = new PNode[(int)kartta.getDimensions().X, (int)kartta.getDimensions().Y];
 
             MinHeap heap = new MinHeap();
-            PNode parentNode = new PNode(startX, startY, Math.Abs(startX - goalX) + Math.Abs(startY - goalY), null);
+            PNode startNode = new PNode(startX, startY, Math.Abs(startX - goalX) + Math.Abs(startY - goalY), null);
 
-            heap.Push(parentNode);
-            nodemap[startX, startY] = parentNode;
+            heap.Push(startNode);
+            nodemap[startX, startY] = startNode;
 
             int depth;
             for (depth = 0; depth < depthLimit && !heap.isEmpty(); depth++)
@@ -35,45 +35,45 @@ namespace Zombie
                 if (parent.x == goalX && parent.y == goalY)
                 {
 
-                    return postProcessPath(nodemap,parent,parentNode);
+                    return postProcessPath(nodemap,parent,startNode);
                 }
                 for (int i = 0; i < 4; i++)
                 {
-                    int pastX = parent.x;
-                    int pastY = parent.y;
+                    int nextX = parent.x;
+                    int nextY = parent.y;
 
                     if (i == 0)
                     {
-                        pastY =  pastY - 1;
+                        nextY =  nextY - 1;
                     }
 
                     else if (i == 1)
                     {
-                        pastX = pastX + 1;
+                        nextX = nextX + 1;
                     }
 
                     else if (i == 2)
                     {
-                        pastY = pastY + 1;
+                        nextY = nextY + 1;
                     }
                     else
                     {
-                        pastX = pastX - 1;
+                        nextX = nextX - 1;
                     }
                     
 
-                    if(kartta.getPenetrability(pastX, pastY) )
+                    if(kartta.getPenetrability(nextX, nextY) )
                     {
-                        if (nodemap[pastX, pastY] == null)
+                        if (nodemap[nextX, nextY] == null)
                         {
-                            PNode temp = new PNode(pastX, pastY, Math.Abs(pastX - goalX) + Math.Abs(pastY - goalY), parent);
-                            nodemap[pastX, pastY] = temp;
+                            PNode temp = new PNode(nextX, nextY, Math.Abs(nextX - goalX) + Math.Abs(nextY - goalY), parent);
+                            nodemap[nextX, nextY] = temp;
                             heap.Push(temp);
                         }
-                        else if (parent.g + 1 < nodemap[pastX, pastY].g)
+                        else if (parent.g + 1 < nodemap[nextX, nextY].g)
                         {
-                            nodemap[pastX,pastY].setParent(parent);
-                            heap.bubbleUp(nodemap[pastX, pastY]);
+                            nodemap[nextX,nextY].setParent(parent);
+                            heap.bubbleUp(nodemap[nextX, nextY]);
                         }
 
 
@@ -85,7 +85,7 @@ namespace Zombie
             Stack<Vector2> funnelPath = new Stack<Vector2>();
             
             if(!heap.isEmpty())
-                funnelPath = postProcessPath(nodemap, heap.Pop(), parentNode);
+                funnelPath = postProcessPath(nodemap, heap.Pop(), startNode);
             else
                 funnelPath.Push(goal);
             

@@ -231,36 +231,36 @@ namespace Zombie
             Vector2 seinanAla;
             if (uplPenet == false)
             {
-                seinanAla = new Vector2((int)(upl.X / 50) * 50, (int)(upl.Y / 50) * 50);
+                seinanAla = new Vector2((int)(upl.X / Runtime.tileSize) * Runtime.tileSize, (int)(upl.Y / Runtime.tileSize) * Runtime.tileSize);
                 if (MathRoutines.lineIntersection(this.position - this.cBoxCenter, upl,
-                    new Vector2(seinanAla.X + 50, seinanAla.Y), seinanAla + new Vector2(50, 50)) != Vector2.Zero)
+                    new Vector2(seinanAla.X + Runtime.tileSize, seinanAla.Y), seinanAla + new Vector2(Runtime.tileSize, Runtime.tileSize)) != Vector2.Zero)
                     maali.X = this.position.X;
                 else
                     maali.Y = this.position.Y;
             }
             if (uprPenet == false)
             {
-                seinanAla = new Vector2((int)(upr.X / 50) * 50, (int)(upr.Y / 50) * 50);
+                seinanAla = new Vector2((int)(upr.X / Runtime.tileSize) * Runtime.tileSize, (int)(upr.Y / Runtime.tileSize) * Runtime.tileSize);
                 if (MathRoutines.lineIntersection(new Vector2(this.position.X + this.cBoxCenter.X, this.position.Y - this.cBoxCenter.Y), upr,
-                    seinanAla, seinanAla + new Vector2(0, 50)) != Vector2.Zero)
+                    seinanAla, seinanAla + new Vector2(0, Runtime.tileSize)) != Vector2.Zero)
                     maali.X = this.position.X;
                 else
                     maali.Y = this.position.Y;
             }
             if (lwrPenet == false)
             {
-                seinanAla = new Vector2((int)(lwr.X / 50) * 50, (int)(lwr.Y / 50) * 50);
+                seinanAla = new Vector2((int)(lwr.X / Runtime.tileSize) * Runtime.tileSize, (int)(lwr.Y / Runtime.tileSize) * Runtime.tileSize);
                 if (MathRoutines.lineIntersection(this.position + this.cBoxCenter, lwr,
-                    seinanAla, seinanAla + new Vector2(0, 50)) != Vector2.Zero)
+                    seinanAla, seinanAla + new Vector2(0, Runtime.tileSize)) != Vector2.Zero)
                     maali.X = this.position.X;
                 else
                     maali.Y = this.position.Y;
             }
             if (lwlPenet == false)
             {
-                seinanAla = new Vector2((int)(lwl.X / 50) * 50, (int)(lwl.Y / 50) * 50);
+                seinanAla = new Vector2((int)(lwl.X / Runtime.tileSize) * Runtime.tileSize, (int)(lwl.Y / Runtime.tileSize) * Runtime.tileSize);
                 if (MathRoutines.lineIntersection(new Vector2(this.position.X - this.cBoxCenter.X, this.position.Y + this.cBoxCenter.Y), lwl,
-                    new Vector2(seinanAla.X + 50, seinanAla.Y), seinanAla + new Vector2(50, 50)) != Vector2.Zero)
+                    new Vector2(seinanAla.X + Runtime.tileSize, seinanAla.Y), seinanAla + new Vector2(Runtime.tileSize, Runtime.tileSize)) != Vector2.Zero)
                     maali.X = this.position.X;
                 else
                     maali.Y = this.position.Y;
@@ -271,7 +271,7 @@ namespace Zombie
 
         public void shoot()
         {
-            Boolean shoot = true;
+            Boolean canShoot = true;
             if (hasWeapon() == false)
                 return;
             if (this.weapons[selectedWeapon].reloading == true)
@@ -280,15 +280,15 @@ namespace Zombie
             {
                 if (this.hasReleasedMouseButtonSinceLastShootingIncident)
                     Runtime.soundBank.PlayCue("tyhja");
-                shoot = false;
+                canShoot = false;
             }
             if (this.weapons[selectedWeapon].isAutomatic == false && this.hasReleasedMouseButtonSinceLastShootingIncident == false)
-                shoot = false;
+                canShoot = false;
             this.hasReleasedMouseButtonSinceLastShootingIncident = false; // as argued in unshoot()
             if (Runtime.elapsedTotalTime <= this.weapons[selectedWeapon].last_fired + this.weapons[selectedWeapon].fireRate)
-                shoot = false;
+                canShoot = false;
 
-            if (shoot)
+            if (canShoot)
             {
                 this.weapons[selectedWeapon].last_fired = Runtime.elapsedTotalTime;
                 this.weapons[selectedWeapon].Shoot(this.gunBarrelPos, rotation + gunBarrelDir);
@@ -368,8 +368,8 @@ namespace Zombie
             if (Runtime.godMode == true)
                 return;
             hp -= amount;
-            visionBlur += (Single)amount * 0.5f;
-            visionRed += (Single)amount * 0.01f;
+            visionBlur += amount * 0.5f;
+            visionRed += amount * 0.01f;
             if (hp <= 0)
             {
                 if(Runtime.survival == true)

@@ -40,11 +40,11 @@ namespace Zombie
                     clock.Update(value);
                 }
                 
-                int pos = (int)elapsedTotalTime - beforeElapseTime; // the "whole second" now.
+                int kuluneetSekunnit = (int)elapsedTotalTime - beforeElapseTime; // the "whole second" now.
 
-                if (pos > 0) //add score, as a moment has passed
+                if (kuluneetSekunnit > 0) //add score, as a moment has passed
                 {
-                    player.score += pos * 10;
+                    player.score += kuluneetSekunnit * 10;
                 }
 
                 tElapsedTime = value;
@@ -290,9 +290,9 @@ namespace Zombie
 
 	    static public void addAnimation(Animation ani, Vector2 paikka, float kulma)
 	    {
-		    DrawableAnimation ZwA = new DrawableAnimation(new Animation(ani, null), paikka); // construct the animation to a wrapper and add it to the queue
-            ZwA.rotation = kulma; //add rotation
-            anims.Add(ZwA);
+		    DrawableAnimation piirrettava = new DrawableAnimation(new Animation(ani, null), paikka); // construct the animation to a wrapper and add it to the queue
+            piirrettava.rotation = kulma; //add rotation
+            anims.Add(piirrettava);
 	    }
 
 	    static public void addNPC(int xPos, int yPos, Animation anim, string skripti, float kulma)
@@ -482,22 +482,22 @@ namespace Zombie
 	    static public Enemy getNearestZombie(Vector2 piste, Round r)
 	    {
 		    double etaisyys = 999999999;
-		    Enemy eka = new ZombiPunainen();
+		    Enemy lahin = new ZombiPunainen();
 
 		    // test worldspace for a good target
 		    foreach (Enemy z in zombies)
 		    {
 			    if (z.exists) {
-				    double testio = MathRoutines.getDistance(z.position, piste);
-				    if (testio < etaisyys && !r.ignoreList.Contains(z.GetHashCode()))
+				    double etaisyysZombiin = MathRoutines.getDistance(z.position, piste);
+				    if (etaisyysZombiin < etaisyys && !r.ignoreList.Contains(z.GetHashCode()))
 				    {
-					    etaisyys = testio;
-					    eka = z;
+					    etaisyys = etaisyysZombiin;
+					    lahin = z;
 				    }
 			    }
 		    }
 
-		    return eka;
+		    return lahin;
 	    }
 
 	    static public Enemy getNearestZombie(Vector2 piste)
@@ -508,7 +508,7 @@ namespace Zombie
 
             
 		    double etaisyys = 999999999;
-		    Enemy eka = null;
+		    Enemy lahin = null;
 
             List<List<Enemy>> targetZone = zGrid.GetZombies(piste);
 
@@ -518,17 +518,17 @@ namespace Zombie
                 {
                     if (z.exists)
                     {
-                        double pos = MathRoutines.getDistance(z.position, piste);
-                        if (pos < etaisyys)
+                        double etaisyysZombiin = MathRoutines.getDistance(z.position, piste);
+                        if (etaisyysZombiin < etaisyys)
                         {
-                            etaisyys = pos;
-                            eka = z;
+                            etaisyys = etaisyysZombiin;
+                            lahin = z;
                         }
                     }
                 }
             }
 
-		    return eka;
+		    return lahin;
 	    }
 
 

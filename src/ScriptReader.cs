@@ -91,10 +91,10 @@ namespace Zombie
             {
                 if (v.Length > 1)
                 {
-                    string[] XvalYrhs = v.Split('=');
-                    if (XvalYrhs.Length > 1)
+                    string[] nameAndValue = v.Split('=');
+                    if (nameAndValue.Length > 1)
                     {
-                        userVariables.Add(XvalYrhs[0], double.Parse(XvalYrhs[1], CultureInfo.InvariantCulture.NumberFormat));
+                        userVariables.Add(nameAndValue[0], double.Parse(nameAndValue[1], CultureInfo.InvariantCulture.NumberFormat));
                     }
                 }
             }
@@ -319,14 +319,14 @@ namespace Zombie
                     s = "";
                 }
                 double summa = getNumber(luvut[0]);
-                bool jahu = true;
+                bool first = true;
                 foreach (string luku in luvut)
                 {
-                    if (!jahu)
+                    if (!first)
                     {
                         summa -= getNumber(luku);
                     }
-                    jahu = false;
+                    first = false;
                 }
 
                 return summa;
@@ -354,14 +354,14 @@ namespace Zombie
                     s = "";
                 }
                 double summa = getNumber(luvut[0]);
-                bool jahu = true;
+                bool first = true;
                 foreach (string luku in luvut)
                 {
-                    if (!jahu)
+                    if (!first)
                     {
                         summa /= getNumber(luku);
                     }
-                    jahu = false;
+                    first = false;
                 }
                 return summa;
             }
@@ -506,7 +506,7 @@ namespace Zombie
                 }
                 else if (prop.Equals("HP", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    return (int)(Runtime.userObjects[obj].hp);
+                    return Runtime.userObjects[obj].hp;
                 }
                 else if (prop.Equals("DIR", StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -568,18 +568,18 @@ namespace Zombie
                 return;
             }
 
-            foreach (Character obje in objects)
+            foreach (Character character in objects)
             {
 
                 if (func.Equals("addDammage"))
                 {
-                    obje.addDamage((int)getNumber(args));
+                    character.addDamage((int)getNumber(args));
                 }
                 else if (func.Equals("doHunt"))
                 {
-                    if (obje is Enemy)
+                    if (character is Enemy)
                     {
-                        Enemy e = (Enemy)obje;
+                        Enemy e = (Enemy)character;
                         e.Hunt(1000);
                     }
                 }
@@ -630,7 +630,7 @@ namespace Zombie
             }
             else if (comparefunction.Equals("!="))
             {
-                return !(a == b);
+                return a != b;
             }
             else
             {
@@ -717,7 +717,7 @@ namespace Zombie
             {
                 if (imReadingFor != null)
                 {
-                    imReadingFor.teksti = "" + getString(args);
+                    imReadingFor.teksti = getString(args);
                 }
                 else
                 {
@@ -853,18 +853,18 @@ namespace Zombie
             else if(komento.Contains("."))
             {
                 //this is an user object
-                string o = komento.Substring(0,komento.IndexOf('.'));
-                if(!Runtime.userObjects.ContainsKey(o))
+                string objName = komento.Substring(0,komento.IndexOf('.'));
+                if(!Runtime.userObjects.ContainsKey(objName))
                 {
-                    Routines.Error("LoL, no such thing as '"+o+"'",true);
+                    Routines.Error("LoL, no such thing as '"+objName+"'",true);
                 }
-                komento=komento.Remove(0,o.Length);
+                komento=komento.Remove(0,objName.Length);
                 //now we have (*parameters*)(*functionname*)
                 string function = komento.Substring(1, komento.IndexOf('(') - 1);
                 komento=komento.Remove(0,function.Length+1);
                 //parameters*)
                 komento=komento.Substring(1,komento.Length-2);
-                doUserObjectFunction(o,function,komento);
+                doUserObjectFunction(objName,function,komento);
             }
             else
             {

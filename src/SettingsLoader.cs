@@ -52,8 +52,7 @@ namespace Zombie
                                     Runtime.limitFPS = int.Parse(line.Split('=')[1]);
                                 if (line.Split('=')[0].ToLower().Trim() == "mousesens")
                                 {
-                                    String j = line.Split('=')[1];
-                                    Runtime.mouseSensitivity = Routines.parseFloat(j);
+                                    Runtime.mouseSensitivity = Routines.parseFloat(line.Split('=')[1]);
                                 }
                             }
                             catch (Exception)

@@ -80,7 +80,7 @@ namespace Zombie {
             indeksitValaistu = null;
         }
         public void draw(Effect fx, bool vainValot) {
-            int jee;
+            int indeksienMaara;
             if (vainValot) {
                 if (valot.Count == 0) {
                     return;
@@ -96,17 +96,17 @@ namespace Zombie {
                     }
                 }
                 Runtime.gDevice.Indices = iBufferValaistu;
-                jee = iValaistuCount;
+                indeksienMaara = iValaistuCount;
             }
             else {
                 Runtime.gDevice.Indices = iBuffer;
-                jee = iCount;
+                indeksienMaara = iCount;
             }
             fx.Parameters["xTexture"].SetValue(tekstuuri);
             if (nMap != null)
                 fx.Parameters["xNormalMap"].SetValue(nMap);
             fx.CommitChanges();
-            Runtime.gDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, first, last - first + 1, 0, jee / 3);
+            Runtime.gDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, first, last - first + 1, 0, indeksienMaara / 3);
         }
     }
 

@@ -39,7 +39,7 @@ namespace Zombie
                 }
                 catch (ContentLoadException)
                 {
-                    Zombie.Routines.Warning("Texturedictionary: Tried to access inexistent asset: " + path + index);
+                    Routines.Warning("Texturedictionary: Tried to access inexistent asset: " + path + index);
                     texture = Content.Load<Texture2D>(@"sprites\error");
                 }
 
