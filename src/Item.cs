@@ -23,13 +23,13 @@ namespace Zombie {
             return false;
         }
 
-        public bool Equals(Item bah) {
-            if (bah == null) return false;
-            if (!bah.name.Equals(this.name))
+        public bool Equals(Item toinen) {
+            if (toinen == null) return false;
+            if (!toinen.name.Equals(this.name))
                 return false;
-            if (bah.desc.Length != this.desc.Length)
+            if (toinen.desc.Length != this.desc.Length)
                 return false;
-            if (!bah.desc.Equals(this.desc))
+            if (!toinen.desc.Equals(this.desc))
                 return false;
             return true;
         }

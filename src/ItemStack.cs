@@ -24,20 +24,20 @@ namespace Zombie
             myItem = i;
             count = maara;
         }
-        public void add(int blah)
+        public void add(int maara)
         {
-            count = count + blah;
+            count = count + maara;
         }
-        public int remove(int blah)
+        public int remove(int maara)
         {
-            int tarve = 0;
-            while (blah > 0 && count > 0)
+            int poistettu = 0;
+            while (maara > 0 && count > 0)
             {
                 count--;
-                blah--;
-                tarve++;
+                maara--;
+                poistettu++;
             }
-            return tarve;
+            return poistettu;
         }
         public String toString()
         {

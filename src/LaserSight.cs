@@ -4,21 +4,21 @@ namespace Zombie {
     public class LaserSight:DrawableAnimation {
         private Vector2 alkupiste;
         private Vector2 loppupiste;
-        private Player hasMe;
+        private Player owner;
         public LaserSight(Player owner):base(Loaded.laser,Vector2.Zero){
-            this.hasMe = owner;
+            this.owner = owner;
         }
     
         public void update() {
 	        updateFrame();
-	        alkupiste = hasMe.gunBarrelPos;
-	        loppupiste = hasMe.gunBarrelPos+MathRoutines.getComponentsByRotation(hasMe.rotation+hasMe.gunBarrelDir) * (float)600;
+	        alkupiste = owner.gunBarrelPos;
+	        loppupiste = owner.gunBarrelPos+MathRoutines.getComponentsByRotation(owner.rotation+owner.gunBarrelDir) * 600;
 	        loppupiste = Routines.clearSightBreaksAt(alkupiste,loppupiste);
-	        Vector2 kulma = MathRoutines.getComponentsByRotation(hasMe.rotation+hasMe.gunBarrelDir+(float)(Math.PI/2.0)) * 2;
+	        Vector2 leveys = MathRoutines.getComponentsByRotation(owner.rotation+owner.gunBarrelDir+(float)(Math.PI/2.0)) * 2;
 	        verteksit[0].Position = Routines.toV3(loppupiste);
-	        verteksit[1].Position = Routines.toV3(loppupiste)+Routines.toV3(kulma);
-	        verteksit[3].Position = Routines.toV3(alkupiste);;
-	        verteksit[2].Position = Routines.toV3(alkupiste)+Routines.toV3(kulma);
+	        verteksit[1].Position = Routines.toV3(loppupiste)+Routines.toV3(leveys);
+	        verteksit[3].Position = Routines.toV3(alkupiste);
+	        verteksit[2].Position = Routines.toV3(alkupiste)+Routines.toV3(leveys);
             for (int i = 0; i < 4; i++)
                 verteksit[i].Position.Z = 10;
         }

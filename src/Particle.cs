@@ -27,17 +27,17 @@ namespace Zombie {
             this.kokokerroin = n;
         }
         public bool IsTooOld() {
-            return aikaJuttu()>1;
+            return ageFraction()>1;
         }
-        public float aikaJuttu() {
+        public float ageFraction() {
             return (float)(aikaa_aloituksesta / elinaika);
         }
         public void Update() {
             for (int i = 0; i < 4; i++) {
-                this.verteksit[i].Normal.X = 1 - (float)Math.Pow(aikaJuttu(), 3);
+                this.verteksit[i].Normal.X = 1 - (float)Math.Pow(ageFraction(), 3);
             }
             
-            this.center = alkup_center*(aikaJuttu()+0.2f)*kokokerroin;
+            this.center = alkup_center*(ageFraction()+0.2f)*kokokerroin;
             
             nopeus = nopeus + kiihtyvyys * (float)Runtime.elapsedTime;
             rotation += pyorimisnopeus * (float)Runtime.elapsedTime;
@@ -47,7 +47,7 @@ namespace Zombie {
             aikaa_aloituksesta = aikaa_aloituksesta + Runtime.elapsedTime;
         }
         public void DrawWithSpriteBatch(SpriteBatch batsi) {
-            Runtime.sBatchi.Draw(this.tekstuuri, this.position,null,new Color(0,0,0,1-this.aikaJuttu()-0.1f),this.rotation,this.alkup_center,this.aikaJuttu()*2, SpriteEffects.None,0);
+            Runtime.sBatchi.Draw(this.tekstuuri, this.position,null,new Color(0,0,0,1-this.ageFraction()-0.1f),this.rotation,this.alkup_center,this.ageFraction()*2, SpriteEffects.None,0);
         }
     }
 }

@@ -33,9 +33,9 @@ namespace Zombie {
             Runtime.valolisa = 1;
             Runtime.soundBank.PlayCue("pam");
             List<Enemy> roundVictims = Runtime.zGrid.GetZombiesByCircle(position, 240);
-            foreach (Enemy vctm in roundVictims) {
-                if (Routines.clearSight(position, vctm.position)) {
-                    vctm.addDamage(240 - (int)MathRoutines.getDistance(vctm.position, position));
+            foreach (Enemy victim in roundVictims) {
+                if (Routines.clearSight(position, victim.position)) {
+                    victim.addDamage(240 - (int)MathRoutines.getDistance(victim.position, position));
                 }
             }
             if (MathRoutines.circleContainsPoint(Runtime.player.position, 100, this.position) && Routines.clearSight(this.position, Runtime.player.position)) {

@@ -30,8 +30,8 @@ namespace Zombie.Instances
             }
 
             
-            int width = 60 + (int)Runtime.fontti.MeasureString(msg).X;
-            int height = 160 + (int)Runtime.fontti.MeasureString(msg).Y;
+            int width = PADDING * 2 + (int)Runtime.fontti.MeasureString(msg).X;
+            int height = PADDING * 2 + 100 + (int)Runtime.fontti.MeasureString(msg).Y;
 
             alue[0] = new Rectangle(device.Viewport.Width / 2 - width / 2,
                 device.Viewport.Height / 2 - height / 2,

@@ -34,10 +34,10 @@ namespace Zombie.Instances {
             this.msg += "continue, or to quit.\n";
             this.msg += "\nPress Escape to return to the game.";
             this.fontti = Program.game.Content.Load<SpriteFont>("Fontti");
-            int wID = 60 + (int)Runtime.fontti.MeasureString(this.msg).X;
-            int wHE = 160 + (int)Runtime.fontti.MeasureString(this.msg).Y;
-            this.alue[0] = new Rectangle(device.Viewport.Width / 2 - wID / 2,
-                                    device.Viewport.Height / 2 - wHE / 2, wID, wHE);
+            int width = PADDING * 2 + (int)Runtime.fontti.MeasureString(this.msg).X;
+            int height = PADDING * 2 + 100 + (int)Runtime.fontti.MeasureString(this.msg).Y;
+            this.alue[0] = new Rectangle(device.Viewport.Width / 2 - width / 2,
+                                    device.Viewport.Height / 2 - height / 2, width, height);
         }
         public override void Update() {
             this.Draw();
@@ -45,7 +45,7 @@ namespace Zombie.Instances {
         private void Draw() {
             device.Clear(ClearOptions.Target, Color.LightBlue, 0, 0, alue);
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
-            spriteBatch.DrawString(this.fontti, this.msg, new Vector2(alue[0].Left + HowtoPlay.PADDING, alue[0].Top + HowtoPlay.PADDING), Color.Black);
+            spriteBatch.DrawString(this.fontti, this.msg, new Vector2(alue[0].Left + PADDING, alue[0].Top + PADDING), Color.Black);
             spriteBatch.End();
         }
         public override void EscapePressed() {

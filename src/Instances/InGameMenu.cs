@@ -54,17 +54,17 @@ namespace Zombie.Instances
 
         public override void APressed()
         {
-            string laiton = valikko[valittu].text;
+            string valinta = valikko[valittu].text;
 
-            if (laiton.Equals(backText))
+            if (valinta.Equals(backText))
             {
                 Terminate();
             }
-            else if (laiton.Equals(exitText))
+            else if (valinta.Equals(exitText))
             {
                 Runtime.runInstance(new MainMenu());
             }
-            else if (laiton.Equals(loadText))
+            else if (valinta.Equals(loadText))
             {
                 Runtime.runInstance(new SavesDialog());
             }

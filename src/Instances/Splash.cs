@@ -6,49 +6,49 @@ namespace Zombie.Instances {
         private GraphicsDevice device;
         private SpriteBatch spriteBatch;
         private SpriteFont fontti;
-        private Texture2D logg;
+        private Texture2D logo;
         private Rectangle rect;
-        private Color clr;
-        private Color clr2;
-        double cRate = 0.05;
-        double since_c = 0;
+        private Color logoColor;
+        private Color backgroundColor;
+        double stepInterval = 0.05;
+        double sinceStep = 0;
         public Splash() {
             this.device = Runtime.gDevice;
             this.spriteBatch = Runtime.sBatchi;
-            this.clr = new Color(255, 255, 255);
-            this.clr2 = new Color(0, 0, 0);
+            this.logoColor = new Color(255, 255, 255);
+            this.backgroundColor = new Color(0, 0, 0);
             this.fontti = Program.game.Content.Load<SpriteFont>("Fontti");
-            this.logg = Program.game.Content.Load<Texture2D>(@"sprites\logo_testi");
-            this.rect = new Rectangle((int)(Runtime.screenCenter.X - this.logg.Width / 2), (int)(Runtime.screenCenter.Y - this.logg.Height / 2), logg.Width, logg.Height);
+            this.logo = Program.game.Content.Load<Texture2D>(@"sprites\logo_testi");
+            this.rect = new Rectangle((int)(Runtime.screenCenter.X - this.logo.Width / 2), (int)(Runtime.screenCenter.Y - this.logo.Height / 2), logo.Width, logo.Height);
         }
         public override void Update() {
-            since_c += Runtime.elapsedTime;
-            if (this.since_c > this.cRate) {
-                if (this.clr2.R < 250) {
-                    this.clr2.R += 5;
-                    this.clr2.G += 5;
-                    this.clr2.B += 5;
+            sinceStep += Runtime.elapsedTime;
+            if (this.sinceStep > this.stepInterval) {
+                if (this.backgroundColor.R < 250) {
+                    this.backgroundColor.R += 5;
+                    this.backgroundColor.G += 5;
+                    this.backgroundColor.B += 5;
                 } else {
-                    if (this.clr.R > 5) {
-                        this.clr.R -= 2;
-                        this.clr.G -= 2;
-                        this.clr.B -= 2;
+                    if (this.logoColor.R > 5) {
+                        this.logoColor.R -= 2;
+                        this.logoColor.G -= 2;
+                        this.logoColor.B -= 2;
                     } else {
-                        if (this.cRate == 5) {
+                        if (this.stepInterval == 5) {
                             this.Terminate();
                         }
-                        this.cRate = 5;
+                        this.stepInterval = 5;
                     }
                 }
-                since_c = 0;
+                sinceStep = 0;
             }
             this.Draw();
         }
         private void Draw() {
-            this.device.Clear(clr2);
+            this.device.Clear(backgroundColor);
             this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
-            if (this.clr.R < 255)
-                this.spriteBatch.Draw(this.logg, rect, clr);
+            if (this.logoColor.R < 255)
+                this.spriteBatch.Draw(this.logo, rect, logoColor);
             this.spriteBatch.End();
         }
     }

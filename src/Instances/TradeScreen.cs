@@ -18,7 +18,7 @@ namespace Zombie.Instances
         private bool isShop;
         private string otherIText;
 
-        int selectedTrg;
+        int selectedTarget;
 
         int selectedMy;
 
@@ -70,7 +70,7 @@ namespace Zombie.Instances
         }
         public override void Update()
         {
-           selectedTrg=(int)MathHelper.Clamp(selectedTrg,0,targetInventory.Count()-1);
+           selectedTarget=(int)MathHelper.Clamp(selectedTarget,0,targetInventory.Count()-1);
            selectedMy=(int)MathHelper.Clamp(selectedMy,0,myInventory.Count()-1);
            Draw();
         }
@@ -82,7 +82,7 @@ namespace Zombie.Instances
             }
             else
             {
-                selectedTrg--;
+                selectedTarget--;
             }
             warningtext = null;
         }
@@ -96,28 +96,28 @@ namespace Zombie.Instances
             }
             else
             {
-                selectedTrg++;
+                selectedTarget++;
             }
             warningtext = null;
         }
 
         public override void APressed()
         {
-            List<ItemStack> takelist;
-            ItemStack itt;
+            List<ItemStack> pinot;
+            ItemStack pino;
             if (mineSelected)
             {
-                takelist = myInventory.getList();
-                if (takelist.Count == 0)
+                pinot = myInventory.getList();
+                if (pinot.Count == 0)
                 {
                     return;
                 }
-                itt = takelist[selectedMy];
+                pino = pinot[selectedMy];
 
 
-                if (targetInventory.canTake(itt))
+                if (targetInventory.canTake(pino))
                 {
-                    myInventory.moveItem(itt, targetInventory);
+                    myInventory.moveItem(pino, targetInventory);
                     warningtext = null;
                 }
                 if (myInventory.getList().Count <= 0)
@@ -127,20 +127,20 @@ namespace Zombie.Instances
             }
             else
             {
-                takelist = targetInventory.getList();
-                if (takelist.Count == 0)
+                pinot = targetInventory.getList();
+                if (pinot.Count == 0)
                     return;
-                itt = takelist[selectedTrg];
+                pino = pinot[selectedTarget];
 
-                if (myInventory.canTake(itt))
+                if (myInventory.canTake(pino))
                 {
-                    targetInventory.moveItem(itt, myInventory);
+                    targetInventory.moveItem(pino, myInventory);
                     warningtext = null;
                 }
                 else
                 {
                     warningtext = " You can't carry that!";
-                    if (itt.getItem() is Weapon)
+                    if (pino.getItem() is Weapon)
                         warningtext += "\n(max 4 weapons at a time, try dropping one)";
                 }
                 if (targetInventory.getList().Count <= 0)
@@ -155,20 +155,19 @@ namespace Zombie.Instances
             warningtext = null;
             if (mineSelected)
             {
-                List<ItemStack> takelist;
-                ItemStack itt;
-                takelist = myInventory.getList();
-                if (takelist.Count == 0)
+                List<ItemStack> pinot = myInventory.getList();
+                ItemStack pino;
+                if (pinot.Count == 0)
                     return;
-                itt = takelist[selectedMy];
-                if (itt.getItem().use(Runtime.player))
+                pino = pinot[selectedMy];
+                if (pino.getItem().use(Runtime.player))
                 {
-                    warningtext = itt.getItem().name + " used.";
+                    warningtext = pino.getItem().name + " used.";
                 }
                 else
                 {
 
-                    warningtext = itt.getItem().name + " cannot be used like that.";
+                    warningtext = pino.getItem().name + " cannot be used like that.";
                 }
 
             }
@@ -197,33 +196,33 @@ namespace Zombie.Instances
 
         }
 
-        private void drawInventory(Inventory inv, Rectangle trgt, int selectionIndex, bool selected)
+        private void drawInventory(Inventory inv, Rectangle area, int selectionIndex, bool selected)
         {
 
-            List<ItemStack> craftlist = inv.getList();
+            List<ItemStack> pinot = inv.getList();
 
-            if (craftlist.Count > 0)
+            if (pinot.Count > 0)
             {
 
-                Rectangle drawarea = new Rectangle(trgt.Left, trgt.Center.Y - 50, 100, 100);
+                Rectangle drawarea = new Rectangle(area.Left, area.Center.Y - 50, 100, 100);
 
                 if (selected)
                 {
                     Runtime.sBatchi.Draw(pohja, drawarea, Color.DarkSlateGray);
-                    Runtime.sBatchi.DrawString(Runtime.fontti, craftlist[selectionIndex].getItem().name + "\n\n" + craftlist[selectionIndex].getItem().desc, Routines.getRectangleCorner(itemInfoArea), Color.Black);
-                    Runtime.sBatchi.DrawString(Runtime.fontti, "x" + craftlist[selectionIndex].count, Routines.getRectangleCorner(drawarea), Color.Black);
+                    Runtime.sBatchi.DrawString(Runtime.fontti, pinot[selectionIndex].getItem().name + "\n\n" + pinot[selectionIndex].getItem().desc, Routines.getRectangleCorner(itemInfoArea), Color.Black);
+                    Runtime.sBatchi.DrawString(Runtime.fontti, "x" + pinot[selectionIndex].count, Routines.getRectangleCorner(drawarea), Color.Black);
                 }
-                Runtime.sBatchi.Draw(craftlist[selectionIndex].getItem().sprite, drawarea, Color.White);
+                Runtime.sBatchi.Draw(pinot[selectionIndex].getItem().sprite, drawarea, Color.White);
                 for (int i = selectionIndex - 1; i >= 0; i--)
                 {
-                    drawarea.Y = drawarea.Y - craftlist[i].getItem().sprite.Height;
-                    Runtime.sBatchi.Draw(craftlist[i].getItem().sprite, drawarea, Color.White);
+                    drawarea.Y = drawarea.Y - pinot[i].getItem().sprite.Height;
+                    Runtime.sBatchi.Draw(pinot[i].getItem().sprite, drawarea, Color.White);
                 }
-                drawarea.Y = trgt.Center.Y - craftlist[selectionIndex].getItem().sprite.Height / 2;
-                for (int i = selectionIndex + 1; i < craftlist.Count; i++)
+                drawarea.Y = area.Center.Y - pinot[selectionIndex].getItem().sprite.Height / 2;
+                for (int i = selectionIndex + 1; i < pinot.Count; i++)
                 {
-                    drawarea.Y = drawarea.Y + craftlist[i].getItem().sprite.Height;
-                    Runtime.sBatchi.Draw(craftlist[i].getItem().sprite, drawarea, Color.White);
+                    drawarea.Y = drawarea.Y + pinot[i].getItem().sprite.Height;
+                    Runtime.sBatchi.Draw(pinot[i].getItem().sprite, drawarea, Color.White);
                 }
             }
         }
@@ -263,7 +262,7 @@ namespace Zombie.Instances
             drawInventory(myInventory, myItemsArea, selectedMy, mineSelected);
             if (targetInventory != null)
             {
-                drawInventory(targetInventory, targetItemsArea, selectedTrg, !mineSelected);
+                drawInventory(targetInventory, targetItemsArea, selectedTarget, !mineSelected);
             }
 
             Runtime.sBatchi.End();

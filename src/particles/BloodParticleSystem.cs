@@ -17,8 +17,7 @@ namespace Zombie.particles
         protected override Particle NewParticle()
         {
             Vector2 suunta = MathRoutines.getComponentsByRotation(dir + (float)(Runtime.noppa.NextDouble() - 0.5)) * (float)Runtime.noppa.NextDouble() * 100;
-            Particle p = new Particle(Loaded.miscSprites["veri"], 1, ((float)Runtime.noppa.NextDouble() - 0.5f) * 10, pos, suunta, -suunta / 1f);
-            return p;
+            return new Particle(Loaded.miscSprites["veri"], 1, ((float)Runtime.noppa.NextDouble() - 0.5f) * 10, pos, suunta, -suunta / 1f);
         }
     }
 }

@@ -52,17 +52,17 @@ namespace Zombie.particles
 
         public override void Update()
         {
-            List<Particle> ded = new List<Particle>();
+            List<Particle> dead = new List<Particle>();
             foreach (Particle p in savupartikkelit)
             {
                 p.Update();
                 if (p.IsTooOld())
                 {
-                    ded.Add(p);
+                    dead.Add(p);
                 }
             }
 
-            foreach (Particle p in ded)
+            foreach (Particle p in dead)
             {
                 savupartikkelit.Remove(p);
             }

@@ -55,17 +55,17 @@ namespace Zombie.particles
 
             lived += Runtime.elapsedTime;
 
-            List<Particle> ded = new List<Particle>();
+            List<Particle> dead = new List<Particle>();
             foreach (Particle p in partikkelit)
             {
                 p.Update();
                 if (p.IsTooOld())
                 {
-                    ded.Add(p);
+                    dead.Add(p);
                 }
             }
 
-            foreach (Particle p in ded)
+            foreach (Particle p in dead)
             {
                 partikkelit.Remove(p);
             }

@@ -31,13 +31,13 @@ namespace Zombie.weapons
         {
             if (!Routines.PointIsPenetrable(position))
             {
-                int oikea = Routines.getCollidingTileBorder(position, rotation);
+                int reuna = Routines.getCollidingTileBorder(position, rotation);
 
-                if (oikea == 0 || oikea == 2)
+                if (reuna == 0 || reuna == 2)
                 {
                     directionVector.Y = -directionVector.Y;
                 }
-                else if (oikea == 1 || oikea == 3)
+                else if (reuna == 1 || reuna == 3)
                 {
                     directionVector.X = -directionVector.X;
                 }

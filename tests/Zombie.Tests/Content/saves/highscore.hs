@@ -1,2 +1,2 @@
 Survivor @ kyla.lvl
-110
+100
