@@ -62,7 +62,6 @@ namespace Zombie
                         }
                         line = confFileReader.ReadLine();
                     }
-                    confFileReader.Close();
                 }
             }
             catch (Exception) { }

@@ -16,7 +16,6 @@ using System;using System.Collections.Generic;using System.Linq;using System.Tex
                      tw.WriteLine("Exception source: " + e.Source);
                      tw.WriteLine("Message: " + e.Message);
                      tw.WriteLine("Stack trace: " + e.StackTrace);
-                     tw.Close();
                  }
              }
              catch
